@@ -31,7 +31,7 @@ public class BossBehaviour : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        if (GameManager.instance.State == GameManager.GAME_STATE.PAUSED)
+        if (GameManager.instance.State == GameManager.GameState.PAUSE)
             return;
 
         StateConditions();

@@ -36,7 +36,7 @@ public class CZBehaviour : MonoBehaviour
     // main execution loop
     void Update()
     {
-        if(GameManager.instance.State == GameManager.GAME_STATE.PAUSED)
+        if(GameManager.instance.State == GameManager.GameState.PAUSE)
             return;
         StateConditions();
         states[(int)activeState].UpdateState(gameObject);
