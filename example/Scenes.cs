@@ -367,7 +367,7 @@ public static class Scenes
             Box(Make("Light Hitbox", door.transform), 1, 1);
             doors[i] = door;
         }
-        Interactable<SavePoint>("Save Point", 2, 2, s => { });
+        Interactable<SavePoint>("Save Point", 6, -3, s => { });
         Zombie(8, 6);
         Add<LevelManager>(Make("LevelManager"), l =>
         {

@@ -75,7 +75,7 @@ public class LoadGame : MonoBehaviour
 
 		GameManager.instance.hours = PlayerPrefs.GetInt("Time Hour");
 		GameManager.instance.helpHour = PlayerPrefs.GetInt("Time Help Hour");
-		GameManager.instance.mins = PlayerPrefs.GetInt("Time Min");
+		GameManager.instance.mins = PlayerPrefs.GetFloat("Time Min");
 		GameManager.instance.helpMin = PlayerPrefs.GetInt("Time Help Min");
 
 		// Prepare to new game

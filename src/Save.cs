@@ -62,7 +62,7 @@ public class Save : MonoBehaviour {
         PlayerPrefs.SetInt("Time Hour", GameManager.instance.hours);
         PlayerPrefs.SetFloat("Time Min", GameManager.instance.mins);
         PlayerPrefs.SetInt("Time Help Hour", GameManager.instance.helpHour);
-        PlayerPrefs.SetFloat("Time Help Min", GameManager.instance.helpMin);
+        PlayerPrefs.SetInt("Time Help Min", GameManager.instance.helpMin);
         for (int i = 0; i < GameManager.instance.keyItems.Length; i++) {
             // Keys are built from each key item's name, so two key items with the same name
             // overwrite each other's entries.
@@ -78,5 +78,6 @@ public class Save : MonoBehaviour {
     public void No() {
         gameObject.SetActive(false);
         GetComponent<DisableUI>().Enable();
+        GameManager.instance.UnPause();
     }
 }
