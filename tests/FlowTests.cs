@@ -178,4 +178,103 @@ public class FlowTests : GameTest
         Prop desk = (Prop)LevelManager.instance.objects[radio];
         Assert.Equal("Radio", desk.itemsContained[0].itemName);
     }
+
+    [Fact]
+    public void DeathFadesToGameOverAndALateTapGoesToTheMainMenu()
+    {
+        Play();
+        CharacterManager.instance.healthPoint = 0;
+        Host.Run(0.5f);
+        Assert.False(CharacterManager.instance.gameOver.activeSelf);
+        Host.Run(0.7f);
+        Assert.True(CharacterManager.instance.gameOver.activeSelf);
+        Assert.Equal(GameManager.GameState.PAUSE, GameManager.instance.State);
+
+        Host.Click();
+        Host.Step();
+        Assert.Equal("Floor_01", Host.Scene);
+        Host.Run(3);
+        Host.Click();
+        Host.Step();
+        Assert.Equal("MainMenu", Host.Scene);
+        Assert.Null(GameObject.Find("Character"));
+        Assert.False(GameManager.instance);
+    }
+
+    [Fact]
+    public void CreditsScrollFasterWhileHeldThenReturnToTheMenu()
+    {
+        SceneManager.LoadScene("Credits");
+        RectTransform credits = GameObject.Find("Credits").GetComponent<RectTransform>();
+        Host.Run(5);
+        Assert.InRange(credits.anchoredPosition.y, -2050, -2030);
+        ScrollingTopDown scrolling = credits.GetComponent<ScrollingTopDown>();
+        scrolling.IncreaseSpeed();
+        Host.Run(0.5f);
+        scrolling.OriginalSpeed();
+        Assert.Equal(-1080, credits.anchoredPosition.y, 1);
+        Host.Run(1.9f);
+        Assert.Equal("MainMenu", Host.Scene);
+    }
+
+    [Fact]
+    public void EscapeNeedsTheHelicopterAndTheKeyItem()
+    {
+        AddTo("Floor_05", () => Scenes.Interactable<Escape>("Roof", 0, -1.5f, e =>
+        {
+            e.key = Resources.Load<GameObject>("Prefabs/Item/Flare").GetComponent<ItemBase>();
+            e.winDialogue = new[] { "They saw me!" };
+        }));
+        Play(5);
+        GameManager.instance.helpHour = 14;
+        GameManager.instance.helpMin = 30;
+        GameManager.instance.hours = 3;
+        Interact();
+        Assert.Equal("I can see the night sky from up here.", Dialogue.GetCurrentText());
+
+        GameManager.instance.hours = 15;
+        Interact();
+        Assert.Equal("I see the helicopter!...but they can't see me....", Dialogue.GetCurrentText());
+
+        CharacterManager.instance.inventory.AddItem(Find<Escape>("Roof").key);
+        Interact();
+        Assert.Equal(GameManager.GameState.PAUSE, GameManager.instance.State);
+        Host.Run(2);
+        Assert.Equal("They saw me!", Dialogue.GetCurrentText());
+        Dialogue.Next();
+        Host.Step();
+        Assert.Equal("Credits", Host.Scene);
+        Assert.Null(GameObject.Find("Character"));
+    }
+
+    [Fact]
+    public void ClockRunsWrapsAndCallsTheHelicopter()
+    {
+        Play(3);
+        GameManager manager = GameManager.instance;
+        Assert.Equal(0.3f, manager.GetComponent<AudioSource>().volume);
+        manager.hours = 23;
+        manager.mins = 59;
+        manager.helpHour = 0;
+        manager.helpMin = 10;
+        Host.Run(1.1f);
+        Assert.Equal(0, manager.hours);
+        manager.Pause();
+        Host.Run(1);
+        Assert.InRange(manager.mins, 0.09f, 0.11f);
+        manager.UnPause();
+
+        GameObject display = GameObject.Find("Portrait").transform.FindChild("Time Display").gameObject;
+        display.SetActive(true);
+        manager.mins = 9.5f;
+        Host.Run(1);
+        Assert.Equal("00:10", display.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.True(manager.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(manager.heli, manager.GetComponent<AudioSource>().clip);
+
+        manager.hours = 1;
+        Host.Step();
+        Assert.False(manager.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(8, manager.helpHour);
+    }
 }
