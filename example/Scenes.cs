@@ -120,10 +120,11 @@ public static class Scenes
         });
     }
 
-    /// <summary>A zombie with NZBehaviour and its five states.</summary>
+    /// <summary>A zombie with NZBehaviour and its five states, at the character's depth.</summary>
     public static NZBehaviour Zombie(float x, float y)
     {
         GameObject go = Make("Zombie", null, x, y);
+        go.transform.position = new Vector3(x, y, -3);
         Enemy(go);
         NZBehaviour behaviour = go.AddComponent<NZBehaviour>();
         behaviour.idle = Add<NZIdle>(go, s => { s.idleMinDuration = 1; s.idleMaxDuration = 3; });
@@ -347,7 +348,7 @@ public static class Scenes
 
     static void Floor(int level)
     {
-        Make("RoomLightManager").AddComponent<RoomLightManager>();
+        Add<RoomLightManager>(Make("RoomLightManager"), r => { r.lightDuration = 3; r.coolDownDuration = 2; });
         GameObject pathing = Make("A*");
         Add<Grid>(pathing, g => { g.unwalkableMask = 1 << Obstacle; g.gridWorldSize = new Vector2(20, 20); g.nodeRadius = 0.5f; });
         pathing.AddComponent<PathFinding>();
