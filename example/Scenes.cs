@@ -112,7 +112,7 @@ public static class Scenes
             e.avoidanceForce = 1;
             e.avoidanceAngle = 60;
             e.attackDamage = 10;
-            e.attackRange = 1.2f;
+            e.attackRange = 2;
             e.attackSpeed = 1;
             e.viewAngle = 90;
             e.viewRadius = 5;
