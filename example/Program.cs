@@ -7,13 +7,12 @@ using UnityEngine.SceneManagement;
 public static class Program
 {
     static string shown;
+    static string scene;
 
     public static void Main()
     {
         Scenes.Register();
         Host.Seed(7);
-        Host.SceneLoaded = scene => Console.WriteLine("Scene: " + scene);
-
         SceneManager.LoadScene("MainMenu");
         Play(1);
         GameObject.Find("Menu").GetComponent<SceneButtonControl>().GoToGamePlay();
@@ -51,11 +50,17 @@ public static class Program
         }
     }
 
-    /// <summary>Steps the loop for the given seconds and prints each line the dialogue box shows.</summary>
+    /// <summary>Steps the loop for the given seconds and prints each scene that loads and each line the
+    /// dialogue box shows.</summary>
     static void Play(float seconds)
     {
         for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds / 0.02f)); i++)
         {
+            if (Host.Scene != scene)
+            {
+                scene = Host.Scene;
+                Console.WriteLine("Scene: " + scene);
+            }
             Host.Step(0.02f);
             GameObject canvas = GameObject.Find("Canvas");
             Transform box = canvas ? canvas.transform.FindChild("Dialogue") : null;

@@ -17,8 +17,6 @@ namespace UnityEngine
         public static string[] Layers = new string[32];
         /// <summary>The scene loaded last.</summary>
         public static string Scene;
-        /// <summary>Called with each scene's name as it loads.</summary>
-        public static Action<string> SceneLoaded;
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -46,7 +44,6 @@ namespace UnityEngine
             Scenes.Clear();
             Layers = new string[32];
             Scene = pendingScene = null;
-            SceneLoaded = null;
             step = 0;
             time = 0;
             Time.deltaTime = 0;
@@ -186,7 +183,6 @@ namespace UnityEngine
             }
             List<MonoBehaviour> keptBehaviours = Running();
             Scene = scene;
-            SceneLoaded?.Invoke(scene);
             int before = objects.Count;
             loading = true;
             try

@@ -371,7 +371,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.AngleAxis(value.z, Vector3.forward); }
         }
 
         public Vector3 up
