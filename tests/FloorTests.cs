@@ -169,11 +169,12 @@ public class FloorTests : GameTest
         inventory.AddItem(battery);
         inventory.AddItem(battery);
         Assert.True(Sound(4).isPlaying);
-        foreach (string name in new[] { "Bloodbag", "Radio", "Watch" })
+        foreach (string name in new[] { "Bloodbag", "Radio", "Flare", "Watch" })
         {
+            Item<ItemBase>(name).stack = 1;
             inventory.AddItem(Item<ItemBase>(name));
         }
-        Assert.Equal(new[] { "Battery", "Bloodbag", "Radio", "Watch", null, null }, inventory.items.Select(i => i ? i.itemName : null));
+        Assert.Equal(new[] { "Battery", "Bloodbag", "Radio", "Flare", "Watch", null }, inventory.items.Select(i => i ? i.itemName : null));
         Assert.Equal(2, battery.stack);
         Assert.NotNull(GameObject.Find("Time Display"));
 
@@ -182,9 +183,10 @@ public class FloorTests : GameTest
         GameObject.Find("Canvas").transform.FindChild("Inventory").GetComponent<InventoryDisplay>().Activate();
         InventoryDisplay panel = Find<InventoryDisplay>("Inventory");
         Assert.Equal("x2", panel.slots[0].GetComponentInChildren<Text>().text);
-        panel.Select(panel.slots[3]);
+        panel.Select(panel.slots[5]);
         Assert.Null(GameObject.Find("Use"));
         panel.Select(panel.slots[0]);
+        Assert.NotNull(GameObject.Find("Use"));
         Assert.Equal("Battery", panel.itemName.text);
         Assert.Same(battery.sprite, panel.itemDisplay.sprite);
         panel.Use();
@@ -201,6 +203,9 @@ public class FloorTests : GameTest
         panel.Select(panel.slots[2]);
         panel.Use();
         Assert.Contains("14:05", Dialogue.messages[1]);
+        panel.Select(panel.slots[3]);
+        panel.Use();
+        Assert.Equal("A flare. They will see this from the sky.", Dialogue.GetCurrentText());
         panel.Select(panel.slots[4]);
         panel.Use();
         Assert.Equal("A working watch, now i can check the time.", Dialogue.GetCurrentText());
