@@ -205,7 +205,7 @@ namespace UnityEngine
         public static int Abs(int i) { return Math.Abs(i); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+        internal static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
     }
 
     public static class Random
@@ -219,7 +219,7 @@ namespace UnityEngine
         /// <summary>From min to max, both included.</summary>
         public static float Range(float min, float max)
         {
-            return min + (float)Host.random.NextDouble() * (max - min);
+            return min + Host.random.Next(0, 1000001) / 1000000f * (max - min);
         }
     }
 
