@@ -67,6 +67,8 @@ public class CharacterManager : MonoBehaviour
         if (healthPoint <= 0 && !transitionGameOver)
         {
             transitionGameOver = true;
+            // An earlier scene change's fade may have left the flag set.
+            GameManager.instance.fadeToBlack = false;
         }
         if (transitionGameOver && !deadAnimationSpawn)
         {

@@ -183,6 +183,9 @@ public class FlowTests : GameTest
     public void DeathFadesToGameOverAndALateTapGoesToTheMainMenu()
     {
         Play();
+        Host.Run(1);
+        GameManager.instance.ChangeSceneWithFade("Floor_02");
+        Host.Run(3);
         CharacterManager.instance.healthPoint = 0;
         Host.Run(0.5f);
         Assert.False(CharacterManager.instance.gameOver.activeSelf);
@@ -192,7 +195,7 @@ public class FlowTests : GameTest
 
         Host.Click();
         Host.Step();
-        Assert.Equal("Floor_01", Host.Scene);
+        Assert.Equal("Floor_02", Host.Scene);
         Host.Run(3);
         Host.Click();
         Host.Step();
