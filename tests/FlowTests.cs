@@ -106,10 +106,10 @@ public class FlowTests : GameTest
     }
 
     /// <summary>Saves through the save point and its panel's Yes: at 10:37, the helicopter at 14:25, two
-    /// batteries, Desk 4 searched and the Radio placed on floor 1.</summary>
+    /// batteries, Desk 4 searched and the Radio and the Flare placed on floor 1.</summary>
     static void SaveGame()
     {
-        Play(1, 1);
+        Play(1, 1, 1);
         Battery battery = Resources.Load<GameObject>("Prefabs/Item/Battery").GetComponent<Battery>();
         battery.stack = 1;
         CharacterManager.instance.inventory.AddItem(battery);
@@ -177,6 +177,7 @@ public class FlowTests : GameTest
         Assert.Equal(radio, GameManager.instance.keyItems[0].ID);
         Prop desk = (Prop)LevelManager.instance.objects[radio];
         Assert.Equal("Radio", desk.itemsContained[0].itemName);
+        Assert.True(((Door)LevelManager.instance.objects[GameManager.instance.locked.ID]).locked);
     }
 
     [Fact]
