@@ -176,6 +176,8 @@ public class FloorTests : GameTest
         }
         Assert.Equal(new[] { "Battery", "Bloodbag", "Radio", "Flare", "Watch", null }, inventory.items.Select(i => i ? i.itemName : null));
         Assert.Equal(2, battery.stack);
+        inventory.AddItem(Item<ItemBase>("Radio"));
+        Assert.Equal(1, inventory.items[2].stack);
         Assert.NotNull(GameObject.Find("Time Display"));
 
         CharacterManager.instance.GetComponent<CharacterManager>().batteryLife = 20;
