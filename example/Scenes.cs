@@ -66,8 +66,8 @@ public static class Scenes
             Host.Asset("GameAssets/GUI/Battery/battery" + i, new Sprite { name = "battery" + i });
         }
         Host.Prefab("Prefabs/Sound/BGM").AddComponent<AudioSource>().loop = true;
-        Item<Battery>("Battery", 5).replenishAmount = 100;
-        Item<Bloodbag>("Bloodbag", 5).healAmount = 100;
+        Item<Battery>("Battery", 5).replenishAmount = 50;
+        Item<Bloodbag>("Bloodbag", 5).healAmount = 50;
         Item<Radio>("Radio", 1);
         Item<DialogueItem>("Flare", 1).texts = new[] { "A flare. They will see this from the sky." };
         Item<Watch>("Watch", 1);

@@ -11,8 +11,8 @@ public class Battery : ItemBase {
 
     public override void Use()
 	{
-		// Sets battery life to the amount rather than adding to it.
-		CharacterManager.instance.batteryLife = replenishAmount;
+		// Adds the amount to battery life, up to the full 100.
+		CharacterManager.instance.batteryLife = Mathf.Min(CharacterManager.instance.batteryLife + replenishAmount, 100);
 		stack--;
 	}		
 }

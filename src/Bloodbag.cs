@@ -11,8 +11,8 @@ public class Bloodbag : ItemBase
 
     public override void Use()
     {
-        // Sets health to healAmount rather than adding to it.
-        CharacterManager.instance.healthPoint = healAmount;
+        // Adds healAmount to health, up to the full 100.
+        CharacterManager.instance.healthPoint = Mathf.Min(CharacterManager.instance.healthPoint + healAmount, 100);
         stack--;
     }
 }

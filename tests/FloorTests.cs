@@ -192,16 +192,17 @@ public class FloorTests : GameTest
         Assert.Equal("Battery", panel.itemName.text);
         Assert.Same(battery.sprite, panel.itemDisplay.sprite);
         panel.Use();
-        Assert.Equal(100f, CharacterManager.instance.batteryLife);
+        Assert.Equal(70f, CharacterManager.instance.batteryLife);
         Assert.Equal("x1", panel.slots[0].GetComponentInChildren<Text>().text);
         panel.Use();
+        Assert.Equal(100f, CharacterManager.instance.batteryLife);
         Assert.Null(inventory.items[0]);
         Assert.True(panel.slots[0].IsEmpty());
         Assert.Null(GameObject.Find("Use"));
 
         panel.Select(panel.slots[1]);
         panel.Use();
-        Assert.Equal(100f, CharacterManager.instance.healthPoint);
+        Assert.Equal(70f, CharacterManager.instance.healthPoint);
         panel.Select(panel.slots[2]);
         panel.Use();
         Assert.Contains("14:05", Dialogue.messages[1]);

@@ -203,6 +203,7 @@ namespace UnityEngine
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
+        public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         internal static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
