@@ -11,12 +11,13 @@ public class Inventory : MonoBehaviour
 
     public void AddItem(ItemBase _item)
     {
-        // Contains matches by reference, but the entry to stack is found by object name.
+        // Contains matches by reference, but the entry to stack is found by object name; empty
+        // slots are passed over.
         if (items.Contains(_item)) // if instance of item already exists in the list of items...
         {
             for (int i = 0; i < items.Count; i++)
             {
-                if (items[i].name == _item.name) // get that instance and add stack.
+                if (items[i] && items[i].name == _item.name) // get that instance and add stack.
                 {
                     items[i].AddStack();
                     break;
@@ -50,7 +51,7 @@ public class Inventory : MonoBehaviour
         {
             for (int i = 0; i < items.Count; i++)
             {
-                if (items[i].name == _item.name) // get that instance and add stack.
+                if (items[i] && items[i].name == _item.name) // get that instance and add stack.
                 {
                     items[i].AddStack();
                     break;

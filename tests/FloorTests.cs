@@ -199,6 +199,8 @@ public class FloorTests : GameTest
         Assert.Null(inventory.items[0]);
         Assert.True(panel.slots[0].IsEmpty());
         Assert.Null(GameObject.Find("Use"));
+        inventory.AddItem(Item<ItemBase>("Bloodbag"));
+        Assert.Equal(2, inventory.items[1].stack);
 
         panel.Select(panel.slots[1]);
         panel.Use();
