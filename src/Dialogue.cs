@@ -25,6 +25,8 @@ public class Dialogue : MonoBehaviour {
         coroutine = AnimateText();
         gameObject.SetActive(false);
         messages = null;
+        // Set here, as Start only runs once the first BeginDisplay has chosen the index.
+        index = 0;
         ui = GetComponent<DisableUI>();
         displaying = false;
     }
@@ -32,7 +34,6 @@ public class Dialogue : MonoBehaviour {
     // Use this for initialization
     void Start ()
     {
-        index = 0;
         displayText = string.Empty;
 
         if (text == null)
