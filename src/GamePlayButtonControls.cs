@@ -109,11 +109,10 @@ public class GamePlayButtonControls : MonoBehaviour {
 
     public void Interaction()
     {
-        // The first cast is masked to the switch layer, but the second is not, so another collider
-        // nearer along the line is the one looked up. Its RoomLight component may then be missing.
+        // Both casts are masked to the switch layer, so a nearer collider of another layer is passed over.
         if (Physics2D.Linecast(raycast_Start, raycast_End, 1 << LayerMask.NameToLayer("RoomLightSwitch")))
         {
-            objDetected = Physics2D.Linecast(raycast_Start, raycast_End);
+            objDetected = Physics2D.Linecast(raycast_Start, raycast_End, 1 << LayerMask.NameToLayer("RoomLightSwitch"));
             RoomLight roomlight = (RoomLight)objDetected.collider.gameObject.GetComponent(typeof(RoomLight));
             roomlight.interact();
         }

@@ -105,6 +105,7 @@ public class FloorTests : GameTest
             GameObject lightSwitch = Scenes.Make("Level1_RoomType1", room, 0, -1.2f, Scenes.RoomLightSwitch);
             Scenes.Add<BoxCollider2D>(lightSwitch, c => c.size = new Vector2(0.5f, 0.5f));
             lightSwitch.AddComponent<RoomLight>();
+            Scenes.Add<BoxCollider2D>(Scenes.Make("Chair", room, 0, -0.6f), c => c.size = new Vector2(0.3f, 0.3f));
         });
         Play();
         Find<GamePlayButtonControls>("Controls").Interaction();
