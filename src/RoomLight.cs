@@ -203,8 +203,9 @@ public class RoomLight : MonoBehaviour {
             }
             else if(timer >= lightDuration) {
                 // This runs every frame of the cooldown, not just once; the first call removes the
-                // overlay and later calls act on the already destroyed object.
-                Destroy(objToInstantiate.gameObject);
+                // overlay and later calls find it destroyed. A light that showed none skips it.
+                if (objToInstantiate)
+                    Destroy(objToInstantiate.gameObject);
                 coolDownTimer -= Time.deltaTime;
                 // Resetting all four fields together rearms the light; objectInstantiated must be
                 // cleared so the next cycle spawns a fresh overlay.

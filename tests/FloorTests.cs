@@ -108,6 +108,8 @@ public class FloorTests : GameTest
             Scenes.Add<BoxCollider2D>(Scenes.Make("Chair", room, 0, -0.6f), c => c.size = new Vector2(0.3f, 0.3f));
         });
         Play();
+        Find<RoomLight>("Level1_RoomType1").SetTriggerOn(true);
+        Host.Run(5.1f);
         Find<GamePlayButtonControls>("Controls").Interaction();
         Host.Step();
         GameObject overlay = GameObject.Find("Level1_RoomType1(Clone)");
