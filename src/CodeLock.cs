@@ -52,6 +52,10 @@ public class CodeLock : MonoBehaviour
 
     public void Input(int _number)
     {
+        // A full entry waits for the panel to close; keys pressed meanwhile are ignored.
+        if (inputCode.Length >= code.Length)
+            return;
+
         //inputcode equals to the added _number we have inputted
         inputCode += _number.ToString();
         //index is index and icrement 

@@ -247,6 +247,8 @@ public class FloorTests : GameTest
             keypad.Input(digit - '0');
         }
         Assert.True(keypad.key[3].enabled);
+        keypad.Input(wrong[0] - '0');
+        Assert.Equal(wrong, keypad.inputCode);
         Assert.True(keypad.GetComponent<AudioSource>().isPlaying);
         Host.Run(3);
         Assert.False(keypad.gameObject.activeSelf);
