@@ -92,11 +92,11 @@ public class Grid : MonoBehaviour
 
     public Node NodeFromWorldPoint(Vector3 worldPosition)
     {
-        // Measured from the world origin, not from transform.position. The position must lie
-        // inside the grid rectangle. Example: with width 20 and x 5, percentX = (5 + 10) / 20 =
-        // 0.75.
-        float percentX = (worldPosition.x + gridWorldSize.x * 0.5f) / gridWorldSize.x;
-        float percentY = (worldPosition.y + gridWorldSize.y * 0.5f) / gridWorldSize.y;
+        // Measured from transform.position, where the grid was built. The position must lie
+        // inside the grid rectangle. Example: centred at the origin with width 20 and x 5,
+        // percentX = (5 + 10) / 20 = 0.75.
+        float percentX = (worldPosition.x - transform.position.x + gridWorldSize.x * 0.5f) / gridWorldSize.x;
+        float percentY = (worldPosition.y - transform.position.y + gridWorldSize.y * 0.5f) / gridWorldSize.y;
 
         int x = (int)(gridSize.x * percentX);
         int y = (int)(gridSize.y * percentY);

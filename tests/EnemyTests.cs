@@ -8,6 +8,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void PathRequestsAreServedInOrderAroundTheWall()
     {
+        AddTo("Floor_01", () => GameObject.Find("A*").transform.position = new Vector3(2, 1));
         Play();
         Vector3[] around = null, straight = null, blocked = null;
         bool aroundFound = false, blockedFound = true;
