@@ -122,6 +122,8 @@ public class PathFinding : MonoBehaviour
             path.Add(currentNode);
             currentNode = currentNode.parent;
         }
+        // The start closes the list, so the first step's direction can be measured.
+        path.Add(startNode);
 
         Vector3[] waypoints = SimplifyPath(path);
 
@@ -139,8 +141,8 @@ public class PathFinding : MonoBehaviour
 
         Vector2 directionOld = Vector2.zero;
 
-        // Adds a point only where the step direction changes. Straight runs collapse to their
-        // turning cells.
+        // Adds the target, then a point only where the step direction changes. Straight runs
+        // collapse to their turning cells; the start is left out.
         for (int i = 1; i < path.Count; ++i)
         {
 
@@ -148,7 +150,7 @@ public class PathFinding : MonoBehaviour
 
             if (directionNew != directionOld)
             {
-                waypoints.Add(path[i].worldPosition);
+                waypoints.Add(path[i - 1].worldPosition);
             }
             directionOld = directionNew;
         }

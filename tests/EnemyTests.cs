@@ -10,11 +10,12 @@ public class EnemyTests : GameTest
     {
         AddTo("Floor_01", () => GameObject.Find("A*").transform.position = new Vector3(2, 1));
         Play();
-        Vector3[] around = null, straight = null, blocked = null;
+        Vector3[] around = null, straight = null, blocked = null, adjacent = null;
         bool aroundFound = false, blockedFound = true;
         PathRequestManager.RequestPath(new Vector3(2, 0), new Vector3(6, 0), (path, found) => { around = path; aroundFound = found; });
         PathRequestManager.RequestPath(new Vector3(2, 0), new Vector3(2, -8), (path, found) => straight = path);
         PathRequestManager.RequestPath(new Vector3(2, 0), new Vector3(4, 0), (path, found) => { blocked = path; blockedFound = found; });
+        PathRequestManager.RequestPath(new Vector3(2, 0), new Vector3(2, -1), (path, found) => adjacent = path);
         Host.Step(0.02f, 2);
         Assert.NotNull(around);
         Assert.Null(blocked);
@@ -27,6 +28,8 @@ public class EnemyTests : GameTest
         Assert.True(straight.Last().y < -5);
         Assert.False(blockedFound);
         Assert.Empty(blocked);
+        Assert.Equal(new Vector3(2.5f, -0.5f), adjacent.Single());
+        Assert.Equal(new Vector3(6.5f, 0.5f), around.Last());
     }
 
     static void Place(Vector3 position)
