@@ -61,13 +61,13 @@ public class Enemy : MonoBehaviour {
 
         // Left and Right ray cast
         RaycastHit2D[] rays = new RaycastHit2D[2];
-        rays[0] = Physics2D.Raycast(transform.position, rightDir, avoidanceDistance);
-        rays[1] = Physics2D.Raycast(transform.position, leftDir, avoidanceDistance);
+        rays[0] = Physics2D.Raycast(transform.position, rightDir, avoidanceDistance, obstacleLayer);
+        rays[1] = Physics2D.Raycast(transform.position, leftDir, avoidanceDistance, obstacleLayer);
 
         // if it hit an object check how close it was and apply force accordingly in the direction
         for (int i = 0; i < rays.Length; ++i)
         {
-            // Both rays hit any collider, since no layer mask is passed.
+            // Both rays hit only colliders on obstacleLayer.
             if (rays[i])
             {
                 // Closer hits give more force: a hit at a quarter of the range yields 75% of

@@ -40,9 +40,11 @@ public class EnemyTests : GameTest
     [Fact]
     public void ZombieChasesAttacksAndLosesThePlayer()
     {
+        AddTo("Floor_01", () => Scenes.Add<BoxCollider2D>(Scenes.Make("Trigger", null, 8, 6.5f), c => { c.size = new Vector2(3, 0.2f); c.isTrigger = true; }));
         Play();
         Find<GamePlayButtonControls>("Controls").LightSwitch();
         NZBehaviour zombie = Find<NZBehaviour>("Zombie");
+        Assert.Equal(Vector3.zero, zombie.GetComponent<Enemy>().CollisionAvoidance());
         Place(new Vector3(8, 8.5f, -3));
         Host.Step();
         Assert.Equal(NZBehaviour.States.CHASE, zombie.activeState);
