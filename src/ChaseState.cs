@@ -44,11 +44,11 @@ public class ChaseState : BaseState
     public bool LostSight(GameObject go)
     {
         Vector3 toTarget = player.transform.position - go.transform.position;
-        // With no mask and no length, a miss leaves hit.transform null and the tag read fails.
+        // With no mask and no length; a miss has no transform to read, as nothing stands between.
         RaycastHit2D hit = Physics2D.Raycast(go.transform.position, toTarget.normalized);
 
         // While the player is in direct line the path is requested again every call.
-        if (hit.transform.tag == "Player")
+        if (!hit || hit.transform.tag == "Player")
         {
             PathRequestManager.RequestPath(go.transform.position, player.transform.position, OnPathFound);
             return false;
