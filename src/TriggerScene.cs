@@ -15,7 +15,7 @@ public class TriggerScene : MonoBehaviour {
     Fader fade;
 
     void Awake() {
-        // The coroutine is created once in Awake and is reused on every trigger entry.
+        // The coroutine is created once in Awake and is started by the first trigger entry.
         coroutine = ChangeScene();
         fade = GameObject.Find("Screen Fade").GetComponent<Fader>();
     }
@@ -39,7 +39,11 @@ public class TriggerScene : MonoBehaviour {
 
 
     void OnTriggerEnter2D(Collider2D collision) {
-        StartCoroutine(coroutine);
+        // The scene changes once; entering again while the change runs starts nothing.
+        if (coroutine != null) {
+            StartCoroutine(coroutine);
+            coroutine = null;
+        }
     }
 
 }

@@ -301,7 +301,10 @@ public class FloorTests : GameTest
         Play();
         Find<Door>("Door 1").Interact();
         Walk(new Vector2(0, -50), 0.4f);
-        Host.Run(1.9f);
+        Walk(new Vector2(0, 50), 0.3f);
+        Walk(new Vector2(0, -50), 0.3f);
+        Assert.Equal("Floor_01", Host.Scene);
+        Host.Run(1.3f);
         Assert.Equal("Floor_02", Host.Scene);
         Assert.Equal(new Vector3(5, 5, -3), CharacterManager.instance.transform.position);
         Assert.Equal(Vector3.up, CharacterManager.instance.direction);
