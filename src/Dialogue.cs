@@ -46,7 +46,8 @@ public class Dialogue : MonoBehaviour {
             {
                 Debug.Log("No Textmesh found");
                 // Without a Text the component removes itself, because Update writes to text every
-                // frame.
+                // frame; it is disabled first, as the removal waits for the frame's end.
+                enabled = false;
                 Destroy(this);
             }
         }

@@ -51,6 +51,7 @@ public class LevelManager : MonoBehaviour
 		else
 		{
 			Destroy(instance);
+			instance = this;
 		}
 
 		// Saved levelInfo entries and stored key-item and door IDs are looked up by these IDs.
