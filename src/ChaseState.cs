@@ -44,7 +44,7 @@ public class ChaseState : BaseState
     public bool LostSight(GameObject go)
     {
         Vector3 toTarget = player.transform.position - go.transform.position;
-        // With no mask and no length; a miss has no transform to read, as nothing stands between.
+        // No mask and no length: a miss means nothing stands between, so it counts as a direct line.
         RaycastHit2D hit = Physics2D.Raycast(go.transform.position, toTarget.normalized);
 
         // While the player is in direct line the path is requested again every call.
