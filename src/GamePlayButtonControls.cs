@@ -109,10 +109,10 @@ public class GamePlayButtonControls : MonoBehaviour {
 
     public void Interaction()
     {
-        // Both casts are masked to the switch layer, so a nearer collider of another layer is passed over.
-        if (Physics2D.Linecast(raycast_Start, raycast_End, 1 << LayerMask.NameToLayer("RoomLightSwitch")))
+        // The cast is masked to the switch layer, so a nearer collider of another layer is passed over.
+        objDetected = Physics2D.Linecast(raycast_Start, raycast_End, 1 << LayerMask.NameToLayer("RoomLightSwitch"));
+        if (objDetected)
         {
-            objDetected = Physics2D.Linecast(raycast_Start, raycast_End, 1 << LayerMask.NameToLayer("RoomLightSwitch"));
             RoomLight roomlight = (RoomLight)objDetected.collider.gameObject.GetComponent(typeof(RoomLight));
             roomlight.interact();
         }
