@@ -5,7 +5,7 @@ public abstract class ItemBase : MonoBehaviour, IItem
 {
     public string itemName;
 
-    [HeaderAttribute("Item properties")]
+    [Header("Item properties")]
     public string itemDescription;
     public virtual string ItemDescription
     {
