@@ -107,7 +107,6 @@ public class Enemy : MonoBehaviour {
         speed = maxSpeed;
 
         // Calculates current velocity via avoidance and direction
-        Rigidbody2D objPosition = GetComponent<Rigidbody2D>();
         Vector2 avoidance = CollisionAvoidance();
 
         // If no object is close enough to warrange changing direction continue with steering
