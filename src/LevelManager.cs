@@ -334,16 +334,16 @@ public class LevelManager : MonoBehaviour
 				// Check regarding item ID
 				iObject.Interacted = GameManager.instance.levelInfo[level - 1][iObject.ID] != 0;
 
-				// Check if the item is Flare
-				Drip flare = iObject.GetComponent<Drip>();
+				// Check if the item is a drip
+				Drip drip = iObject.GetComponent<Drip>();
 
-				// Interacted object is Flare and flare has been use
-				// Use visual change function here and disable the burn
-				if (flare && iObject.Interacted)
+				// Interacted object is a drip that has been used
+				// Use its visual change function here
+				if (drip && iObject.Interacted)
 				{
-					// Restores the used look of a flare that was already used before this level
+					// Restores the used look of a drip that was already used before this level
 					// was reloaded.
-					flare.Used();
+					drip.Used();
 				}
 			}
 		}
