@@ -53,27 +53,19 @@ public class GamePlayButtonControls : MonoBehaviour {
     /// </summary>
     float GetMinY(Image skillsImage)
     {
-        float minY;
-        minY = skillsImage.rectTransform.position.y - skillsImage.rectTransform.sizeDelta.y;
-        return minY;
+        return skillsImage.rectTransform.position.y - skillsImage.rectTransform.sizeDelta.y;
     }
     float GetMinX(Image skillsImage)
     {
-        float minX;
-        minX = skillsImage.rectTransform.position.x - skillsImage.rectTransform.sizeDelta.x;
-        return minX;
+        return skillsImage.rectTransform.position.x - skillsImage.rectTransform.sizeDelta.x;
     }
     float GetMaxY(Image skillsImage)
     {
-        float maxY;
-        maxY = skillsImage.rectTransform.position.y + skillsImage.rectTransform.sizeDelta.y;
-        return maxY;
+        return skillsImage.rectTransform.position.y + skillsImage.rectTransform.sizeDelta.y;
     }
     float GetMaxX(Image skillsImage)
     {
-        float maxX;
-        maxX = skillsImage.rectTransform.position.x + skillsImage.rectTransform.sizeDelta.x;
-        return maxX;
+        return skillsImage.rectTransform.position.x + skillsImage.rectTransform.sizeDelta.x;
     }
 
     public void LightSwitch()
