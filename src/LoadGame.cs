@@ -20,15 +20,9 @@ public class LoadGame : MonoBehaviour
 
 		CharacterManager.instance.batteryLife = PlayerPrefs.GetFloat("Player Battery Life");
 
-		Vector2 viewVector;
+		CharacterManager.instance.direction.x = PlayerPrefs.GetFloat("Player View X");
 
-		viewVector.x = PlayerPrefs.GetFloat("Player View X");
-
-		viewVector.y = PlayerPrefs.GetFloat("Player View Y");
-
-		CharacterManager.instance.direction.x = viewVector.x;
-
-		CharacterManager.instance.direction.y = viewVector.y;
+		CharacterManager.instance.direction.y = PlayerPrefs.GetFloat("Player View Y");
 
 		float xPos, yPos;
 
@@ -55,13 +49,13 @@ public class LoadGame : MonoBehaviour
 		// Load game inventory
 		for (int i = 0; i < CharacterManager.instance.inventory.maxSize; ++i)
 		{
-			string item = PlayerPrefs.GetString("Inventory Slot " + (i).ToString());
+			string item = PlayerPrefs.GetString("Inventory Slot " + i.ToString());
 
 			// GetString returns an empty string for a missing key, so empty or never-saved slots
 			// are skipped.
 			if( item != "")
 			{
-				int stack = PlayerPrefs.GetInt("Inventory Slot " + (i).ToString() + " Stack");
+				int stack = PlayerPrefs.GetInt("Inventory Slot " + i.ToString() + " Stack");
 
 				 GameObject newItem = Resources.Load("Prefabs/Item/" + item) as GameObject;
 
