@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
 
         // randomise key characteristict (locked key)
         keyItems = new Key[4];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < keyItems.Length; i++)
         {
             //default value for key characteristic
             keyItems[i] = new Key();
