@@ -12,11 +12,6 @@ public class FloorTests : GameTest
         return CharacterManager.instance.GetComponents<AudioSource>()[index];
     }
 
-    static T Item<T>(string name) where T : ItemBase
-    {
-        return Resources.Load<GameObject>("Prefabs/Item/" + name).GetComponent<T>();
-    }
-
     [Fact]
     public void JoystickMovesTheCharacterAndTheCameraFollows()
     {

@@ -11,7 +11,7 @@ public class FlowTests : GameTest
     {
         PlayerPrefs.SetInt("SAVE", 1);
         SceneManager.LoadScene("MainMenu");
-        Image fade = GameObject.Find("Fade").GetComponent<Image>();
+        Image fade = Find<Image>("Fade");
         Assert.Equal(1f, fade.color.a);
         Assert.True(GameObject.Find("Continue").activeSelf);
         Host.Run(1.1f);
@@ -110,7 +110,7 @@ public class FlowTests : GameTest
     static void SaveGame()
     {
         Play(1, 1, 1);
-        Battery battery = Resources.Load<GameObject>("Prefabs/Item/Battery").GetComponent<Battery>();
+        Battery battery = Item<Battery>("Battery");
         battery.stack = 1;
         CharacterManager.instance.inventory.AddItem(battery);
         CharacterManager.instance.inventory.AddItem(battery);
@@ -209,7 +209,7 @@ public class FlowTests : GameTest
     public void CreditsScrollFasterWhileHeldThenReturnToTheMenu()
     {
         SceneManager.LoadScene("Credits");
-        RectTransform credits = GameObject.Find("Credits").GetComponent<RectTransform>();
+        RectTransform credits = Find<RectTransform>("Credits");
         Host.Run(5);
         Assert.InRange(credits.anchoredPosition.y, -2050, -2030);
         ScrollingTopDown scrolling = credits.GetComponent<ScrollingTopDown>();
@@ -226,7 +226,7 @@ public class FlowTests : GameTest
     {
         AddTo("Floor_05", () => Scenes.Interactable<Escape>("Roof", 0, -1.5f, e =>
         {
-            e.key = Resources.Load<GameObject>("Prefabs/Item/Flare").GetComponent<ItemBase>();
+            e.key = Item<ItemBase>("Flare");
             e.winDialogue = new[] { "They saw me!" };
         }));
         Play(5);

@@ -24,6 +24,12 @@ public abstract class GameTest
         return GameObject.Find(name).GetComponent<T>();
     }
 
+    /// <summary>The item prefab's own component, as the game hands it out.</summary>
+    protected static T Item<T>(string name) where T : ItemBase
+    {
+        return Resources.Load<GameObject>("Prefabs/Item/" + name).GetComponent<T>();
+    }
+
     protected static void AddTo(string scene, Action extra)
     {
         Action build = Host.Scenes[scene];
